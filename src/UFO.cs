@@ -37,6 +37,8 @@ public class UFO : MonoBehaviour {
 		hp = 3;
 		numAliens = 1;
 		numAbductee = 0;
+		houseManager = GameObject.Find("HouseManager");
+		script = (Houses)houseManager.GetComponent("Houses");
 		newDestination();
 	}
 
