@@ -85,7 +85,10 @@ public static class Program {
 			}
 			Engine.Frame();
 		}
-		Console.WriteLine(string.Join(" ", GUI.drawn.Distinct()));
+		Console.WriteLine(Drawn);
 		return true;
 	}
+
+	// What the last frame's OnGUI drew, the crosshair's four bars once.
+	public static string Drawn => string.Join(" ", GUI.drawn.Distinct());
 }
