@@ -322,8 +322,14 @@ public class CameraController : MonoBehaviour {
 		numUFOs = 0;
 		
 		//adding 10 houses for level 1
-		if(level == 0)
+		if(level == 0){
+			// A new game starts from an empty town: the last game's houses are hidden and its UFOs removed.
+			for(var i = 0; i < 55; i++)
+				script.removeHouse(i);
+			foreach(GameObject oldUFO in GameObject.FindGameObjectsWithTag("UFO"))
+				Destroy(oldUFO);
 			numHouses = 10;
+		}
 		else
 			numHouses = level;
 		

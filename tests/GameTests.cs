@@ -215,7 +215,7 @@ public class GameTests {
 		Do("escape", "escape");
 		Assert.Equal(1, Cam.gameState);
 		Do("escape", "click New Game", "wait 1");
-		Assert.Equal((1, 1, 10), (Cam.level, Cam.gameState, Ufos.Length));
+		Assert.Equal((1, 1, 5, 10), (Cam.level, Cam.gameState, Ufos.Length, Town.numHouses));
 		Do("escape", "click Main Menu");
 		Assert.Equal(0, Cam.gameState);
 	}

@@ -60,6 +60,8 @@ namespace UnityEngine {
 		public static GameObject Find(string name) => Engine.scene.Find(g => g.name == name);
 
 		public static GameObject FindWithTag(string tag) => Engine.scene.Find(g => g.tag == tag);
+
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.scene.FindAll(g => g.tag == tag).ToArray();
 	}
 
 	public class Component : Object {
