@@ -47,6 +47,10 @@ public class UFO : MonoBehaviour {
 			houseManager = GameObject.Find("HouseManager");
 		if(script == null)
 			script = (Houses)houseManager.GetComponent("Houses");
+		// UFOs hold still unless a game is being played, so the game menu pauses the raid.
+		CameraController controller = (CameraController)Camera.main.gameObject.GetComponent("CameraController");
+		if(controller.gameState != controller.STATE_GAME)
+			return;
 		//moves at a constant speed towards destination
 		var vector = destination - transform.position;
 

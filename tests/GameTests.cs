@@ -210,10 +210,14 @@ public class GameTests {
 	public void PauseMenu() {
 		Do("click New Game", "escape", "wait 1");
 		Assert.EndsWith("[Game State: 2] <Resume Game> <New Game> <Main Menu>", Program.Drawn);
+		var held = Ufos[0].transform.position;
+		Do("wait 500");
+		Assert.Equal(held, Ufos[0].transform.position);
 		Do("click Resume Game");
 		Assert.Equal(1, Cam.gameState);
 		Do("escape", "escape");
 		Assert.Equal(1, Cam.gameState);
+		Assert.NotEqual(held, Ufos[0].transform.position);
 		Do("escape", "click New Game", "wait 1");
 		Assert.Equal((1, 1, 5, 10), (Cam.level, Cam.gameState, Ufos.Length, Town.numHouses));
 		Do("escape", "click Main Menu");
