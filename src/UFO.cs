@@ -14,6 +14,7 @@ public class UFO : MonoBehaviour {
 	
 	public GameObject houseManager;
 	public Houses script;
+	public CameraController controller;
 	
 	//for debugging
 	public GameObject houseObj;
@@ -48,7 +49,8 @@ public class UFO : MonoBehaviour {
 		if(script == null)
 			script = (Houses)houseManager.GetComponent("Houses");
 		// UFOs hold still unless a game is being played, so the game menu pauses the raid.
-		CameraController controller = (CameraController)Camera.main.gameObject.GetComponent("CameraController");
+		if(controller == null)
+			controller = (CameraController)Camera.main.gameObject.GetComponent("CameraController");
 		if(controller.gameState != controller.STATE_GAME)
 			return;
 		//moves at a constant speed towards destination
