@@ -89,13 +89,13 @@ public class Houses : MonoBehaviour
 		}
 	}
 
-	public virtual void removeHouse(object houseNum)
+	public virtual void removeHouse(int houseNum)
 	{
-		// Throws if houseNum is not a boxed int; a house that is already hidden is ignored.
-		if(visible[(int)houseNum])
+		// A house that is already hidden is ignored.
+		if(visible[houseNum])
 		{
-			visible[(int)houseNum] = false;
-			occupied[(int)houseNum] = false;
+			visible[houseNum] = false;
+			occupied[houseNum] = false;
 			numHouses -= 1;
 		}
 	}
