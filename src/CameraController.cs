@@ -129,7 +129,7 @@ public class CameraController : MonoBehaviour {
 		
 		//for raycasting
 		Ray ray2 = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-		RaycastHit hit = new RaycastHit();
+		RaycastHit hit;
 		string objString = null;
 		
 		//screenCenter position (for menu buttons)
@@ -279,13 +279,11 @@ public class CameraController : MonoBehaviour {
 			//energy ball shot
 			if(Input.GetButtonDown("Fire1") || Input.GetKeyDown("space")){
 				//spawns an energy ball
-				GameObject tempObj;
 				// Spawned half a unit below the camera so the ball does not fill the view.
-				tempObj = (GameObject)Object.Instantiate(energyBall, cameraPos + new Vector3(0, -0.5f, 0), Quaternion.identity);
+				GameObject tempObj = (GameObject)Object.Instantiate(energyBall, cameraPos + new Vector3(0, -0.5f, 0), Quaternion.identity);
 				
 				//gets the energy ball script
-				EnergyBall script;
-				script = (EnergyBall)tempObj.GetComponent("EnergyBall");
+				EnergyBall script = (EnergyBall)tempObj.GetComponent("EnergyBall");
 				
 				//sets its position to the camera
 				script.startPos = cameraPos;
@@ -316,10 +314,8 @@ public class CameraController : MonoBehaviour {
 	/// example, going from 2 to 3 adds 2 houses and 15 UFOs.
 	/// </summary>
 	public virtual void levelUp (){
-		int numHouses;
-		numHouses = 0;
-		int numUFOs;
-		numUFOs = 0;
+		int numHouses = 0;
+		int numUFOs = 0;
 		
 		//adding 10 houses for level 1
 		if(level == 0){
@@ -350,7 +346,7 @@ public class CameraController : MonoBehaviour {
 		//the UFOs
 		j = 0;
 		while(j < numUFOs){
-			GameObject newUFO = (GameObject)Object.Instantiate(objUFO);
+			Object.Instantiate(objUFO);
 			j++;
 		}
 		

@@ -123,19 +123,17 @@ public class UFO : MonoBehaviour {
 		// Any of the 55 slots can be chosen, hidden ones too; Update then retargets.
 		randomHouse = Random.Range(0, 55);
 		
-		houseObj = (GameObject)script.houseList[randomHouse];
+		houseObj = script.houseList[randomHouse];
 		return new Vector3(houseObj.transform.position.x, Random.Range(5, 25), houseObj.transform.position.z);
 	}
 	
 	public Vector3 chooseAway(){
 		//random r, random theta
 		//x = r * cos(theta), y = random 5 to 25, z = r * sin(theta)
-		float theta;
-		theta = Random.Range(0.0f, 6.283f);
-		float radius;
+		float theta = Random.Range(0.0f, 6.283f);
 		// The int overload gives a whole radius from 60 to 299, outside the house area of about
 		// -60 to 60.
-		radius = Random.Range(60, 300);
+		float radius = Random.Range(60, 300);
 		return new Vector3((Mathf.Cos(theta) * radius), Random.Range(5, 25), (Mathf.Sin(theta) * radius));
 	}
 		
