@@ -128,7 +128,7 @@ public class CameraController : MonoBehaviour {
 		Texture2D curTexture = null;
 		
 		//for raycasting
-		Ray ray2 = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(Screen.width / 2, Screen.height / 2, 0));
 		RaycastHit hit;
 		string objString = null;
 		
@@ -165,7 +165,7 @@ public class CameraController : MonoBehaviour {
 			objString = "-";
 			
 			//if ray from center of camera will intersect,
-			if(Physics.Raycast(ray2, out hit, 200)){
+			if(Physics.Raycast(ray, out hit, 200)){
 				//if it's a UFO,
 				if(hit.transform.gameObject.tag == "UFO"){
 					curTexture = targetTexture;
@@ -280,16 +280,16 @@ public class CameraController : MonoBehaviour {
 			if(Input.GetButtonDown("Fire1") || Input.GetKeyDown("space")){
 				//spawns an energy ball
 				// Spawned half a unit below the camera so the ball does not fill the view.
-				GameObject tempObj = (GameObject)Object.Instantiate(energyBall, cameraPos + new Vector3(0, -0.5f, 0), Quaternion.identity);
+				GameObject ball = (GameObject)Object.Instantiate(energyBall, cameraPos + new Vector3(0, -0.5f, 0), Quaternion.identity);
 				
 				//gets the energy ball script
-				EnergyBall script = (EnergyBall)tempObj.GetComponent("EnergyBall");
+				EnergyBall ballScript = (EnergyBall)ball.GetComponent("EnergyBall");
 				
 				//sets its position to the camera
-				script.startPos = cameraPos;
+				ballScript.startPos = cameraPos;
 				
 				//referring to the x,y,z value of cameraForward
-				script.moveBy = cameraForward;
+				ballScript.moveBy = cameraForward;
 			}
 		}
 	}
