@@ -227,7 +227,7 @@ public class GameTests {
 	[Fact]
 	public void GunSpinsTwoDegreesAFrame() {
 		Do("click New Game", "wait 45");
-		var forward = GameObject.Find("aliengun").transform.forward;
+		var forward = GameObject.Find("aliengun").transform.rotation * new Vector3(0, 0, 1);
 		Assert.Equal((0, -1, 0), (Math.Round(forward.x, 4), Math.Round(forward.y, 4), Math.Round(forward.z, 4)));
 	}
 

@@ -85,8 +85,6 @@ namespace UnityEngine {
 		public Vector3 position;
 		public Quaternion rotation = Quaternion.identity;
 
-		public Vector3 forward => rotation * new Vector3(0, 0, 1);
-
 		// Turns by the given degrees about the object's own axes: z, then x, then y.
 		public void Rotate(Vector3 degrees) => rotation = rotation
 			* Quaternion.AngleAxis(degrees.y, new Vector3(0, 1, 0))
